@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace Ralvirix.UiShared.Views
+{
+    public partial class EmptyView : UserControl
+    {
+        /// <summary>
+        /// Placeholder view. The code-behind only loads its markup.
+        /// </summary>
+        public EmptyView()
+        {
+            InitializeComponent();
+        }
+    }
+}
