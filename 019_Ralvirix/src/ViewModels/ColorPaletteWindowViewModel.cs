@@ -1,6 +1,5 @@
 using Ralvirix.Environment.DotNetExtensions;
 using Ralvirix.Environment.Mvvm;
-using Ralvirix.Environment.Services.ColorPalette;
 using Ralvirix.Models;
 using System;
 using System.Collections.Generic;

@@ -1,0 +1,18 @@
+// Stand-in for Prism 8 (not served): MvvmHelpers, acting on a view and on its view model.
+using System;
+using System.Windows;
+
+namespace Prism.Common
+{
+  public static class MvvmHelpers
+  {
+    /// <summary>Calls the action on the view if it is a T, and separately on its DataContext if that is a T.</summary>
+    public static void ViewAndViewModelAction<T>(object view, Action<T> action) where T : class
+    {
+      if (view is T viewAsT)
+        action(viewAsT);
+      if (view is FrameworkElement element && element.DataContext is T viewModel)
+        action(viewModel);
+    }
+  }
+}

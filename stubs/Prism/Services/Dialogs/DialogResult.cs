@@ -1,0 +1,34 @@
+// Stand-in for Prism 8 (not served): the result a dialog hands to its caller.
+namespace Prism.Services.Dialogs
+{
+  public enum ButtonResult
+  {
+    None = 0,
+    OK = 1,
+    Cancel = 2,
+    Abort = 3,
+    Retry = 4,
+    Ignore = 5,
+    Yes = 6,
+    No = 7,
+  }
+
+  public interface IDialogResult
+  {
+    ButtonResult Result { get; }
+
+    IDialogParameters Parameters { get; }
+  }
+
+  public class DialogResult : IDialogResult
+  {
+    public DialogResult(ButtonResult result)
+    {
+      Result = result;
+    }
+
+    public ButtonResult Result { get; }
+
+    public IDialogParameters Parameters { get; } = new DialogParameters();
+  }
+}
