@@ -54,6 +54,20 @@ namespace Ralvirix.Services.User.Properties {
 
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
 
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:47816/CheckCustomer")]
+
+        [global::System.Configuration.SettingsDescriptionAttribute("Address the customer request is posted to (SOAP 1.2); the default is the CustomerCheck stand-in")]
+
+        public string RalvirixCustomerServiceUrl {
+            get {
+                return ((string)(this["RalvirixCustomerServiceUrl"]));
+            }
+        }
+
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+
         [global::System.Configuration.DefaultSettingValueAttribute("True")]
 
         [global::System.Configuration.SettingsDescriptionAttribute("If the snapshot of the last session should be loaded on login")]

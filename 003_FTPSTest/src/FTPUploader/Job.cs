@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Threading;
-using static System.Windows.Application;
 
 namespace FTPUploader
 {
@@ -28,6 +27,8 @@ namespace FTPUploader
         protected AbstractUploader Uploader { get; set; }
         protected object _StateLock = new object();
         protected object _ProgressLock = new object();
+        // The UI thread's context where a UI creates the job (WPF or WinForms), else null.
+        SynchronizationContext CreatorContext = SynchronizationContext.Current;
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -202,12 +203,18 @@ namespace FTPUploader
 
         protected void NotifyPropertyChanged([CallerMemberName] String propertyName = "")
         {
-            // Invoke blocks the calling thread until the UI thread has run the handlers, and runs
-            // them inline when already called on the UI thread.
-            Current.Dispatcher.Invoke(new Action(() =>
+            // Send blocks the calling thread until the thread that created the job has run the
+            // handlers, and runs them inline when already called on that thread. Without a
+            // context there (console, tests) they run directly.
+            if (CreatorContext == null)
             {
                 PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-            }));
+                return;
+            }
+            CreatorContext.Send(_ =>
+            {
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            }, null);
         }
 
     }

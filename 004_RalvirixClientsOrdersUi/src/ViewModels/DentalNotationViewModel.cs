@@ -9,8 +9,6 @@ using Ralvirix.Models.Orders;
 using Ralvirix.Services.Catalogue.Models;
 using Ralvirix.Services.Catalogue.Services;
 using Ralvirix.Services.Editing;
-using Ralvirix.Services.Editing.Events;
-using Ralvirix.Services.Persistence.Commands;
 using System;
 
 namespace Ralvirix.Clients.OrdersUi.ViewModels

@@ -83,7 +83,7 @@ namespace Ralvirix.Clients.OrdersUi.ViewModels
                 {
                     Fail();
                 }
-                if (_CurrentSendJob.State == Job.FTPJobState.SUCCEEDED)
+                if (_CurrentSendJob.State == Job.FTPJobState.COMPLETED)
                 {
                     Success();
                 }

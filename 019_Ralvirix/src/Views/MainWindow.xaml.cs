@@ -4,8 +4,6 @@ using Prism.Regions;
 using Ralvirix.Environment.Events;
 using Ralvirix.Environment.Mvvm;
 using Ralvirix.Modules.Main.Views;
-using Ralvirix.Services.Orders.Processes;
-using Ralvirix.Services.Persistence.Resolvers;
 using Ralvirix.Services.User;
 using Ralvirix.Services.User.Exceptions;
 using Ralvirix.ToolBar;
