@@ -18,7 +18,7 @@ namespace Ralvirix.Services.SolsaLix
     {
         protected const string DEBUG_CONTEXT = "FTP: ";
 
-        FTPSUploader _Uploader = new FTPSUploader("203.0.113.10", true, "");
+        FTPSUploader _Uploader = new FTPSUploader(Settings.Default.FtpHost, true, "");
         Job _CurrentJob = null;
 
         public FtpService(IEventAggregator eventAggregator)

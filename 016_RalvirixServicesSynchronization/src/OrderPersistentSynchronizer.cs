@@ -114,8 +114,6 @@ namespace Ralvirix.Services.Synchronization
 							// deserialize
 							var order = _SerializationService.FileToObject<OrderBase>(dir, ORDER_EXCHANGE_FILE_NAME);
 							ExceptionErrorHandling.Require(order, "Order successfully deserialized");
-							// track the order
-							_OrderService._AddOrderSkipRegister(order); // no need for further synchronization with a disk
 							// set the directory name to the order id
 							if (System.IO.Path.GetFileName(dir) != order.FixedUniqueId)
 							{
@@ -125,6 +123,8 @@ namespace Ralvirix.Services.Synchronization
 								// continue.
 								Directory.Move(dir, OrderFolderPath(order));
 							}
+							// track the order once its folder is in place, as tracking it creates that folder
+							_OrderService._AddOrderSkipRegister(order); // no need for further synchronization with a disk
 							// reassign the file paths
 							ReassignFilePaths(order as OrderMinimum);
 						}

@@ -33,5 +33,15 @@ namespace Ralvirix.Environment.Properties {
                 return ((bool)(this["Highlight"]));
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("203.0.113.10")]
+        [global::System.Configuration.SettingsDescriptionAttribute("The host of the FTPS server that orders are uploaded to")]
+        public string FtpHost {
+            get {
+                return ((string)(this["FtpHost"]));
+            }
+        }
     }
 }
