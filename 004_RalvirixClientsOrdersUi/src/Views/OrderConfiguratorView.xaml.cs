@@ -44,6 +44,8 @@ namespace Ralvirix.Clients.OrdersUi.Views
             _OrderService.OrdersChanged += OnOrdersChanged;
         }
 
+        private void OnContentSizeChanged(object sender, SizeChangedEventArgs e) => (DataContext as ViewModels.OrderConfiguratorViewModel)?.CmdContentSizeChanged.Execute(e.NewSize.Width);
+
         private void OnOrdersChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs obj)
         {
             // Only additions move focus. Removals and resets carry no NewItems.

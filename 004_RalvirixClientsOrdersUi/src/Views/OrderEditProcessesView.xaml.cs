@@ -29,6 +29,8 @@ namespace Ralvirix.Clients.OrdersUi.Views
         {
             (DataContext as OrderEditProcessesViewModel)?.OnContainerSizeChanged(_ProcessTabs.ActualWidth);
         }
+
+        private void OnProcessTabsSizeChanged(object sender, SizeChangedEventArgs e) => (DataContext as OrderEditProcessesViewModel)?.CmdTabContainerSizeChanged.Execute(e.NewSize.Width);
         #endregion
     }
 }

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-using Ralvirix.Clients.OrdersUi.Commands;
 using Ralvirix.Clients.OrdersUi.ViewModels;
 using Ralvirix.Environment.Mvvm;
 

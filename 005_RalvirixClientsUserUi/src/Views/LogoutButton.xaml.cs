@@ -1,3 +1,6 @@
+using System.Windows;
+
+using Ralvirix.Clients.UserUi.ViewModels;
 using Ralvirix.UiShared.Controls;
 
 namespace Ralvirix.Clients.UserUi.Views
@@ -12,5 +15,8 @@ namespace Ralvirix.Clients.UserUi.Views
             // Runs after the IconButton constructor, so markup values override any set there.
             InitializeComponent();
         }
+
+        // Loaded runs CmdLoaded, which opens the login dialog at start.
+        private void OnLoaded(object sender, RoutedEventArgs e) => ((LogoutButtonViewModel)DataContext).CmdLoaded.Execute();
     }
 }

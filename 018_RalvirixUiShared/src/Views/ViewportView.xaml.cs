@@ -4,6 +4,7 @@ using Ralvirix.Environment.HelixExtensions;
 using Ralvirix.UiShared.ViewModels;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 
 namespace Ralvirix.UiShared.Views
 {
@@ -27,6 +28,11 @@ namespace Ralvirix.UiShared.Views
         {
             ((DataContext as ViewportViewModel)!).OnLoaded();
         }
+
+        // Mouse input of the viewport (wired in the markup) goes to the view model.
+        private void OnPointerDown(object sender, MouseButtonEventArgs e) => ViewModelOf(this).OnPointerDown(sender, e);
+        private void OnPointerUp(object sender, MouseButtonEventArgs e) => ViewModelOf(this).OnPointerUp(sender, e);
+        private void OnPointerMove(object sender, MouseEventArgs e) => ViewModelOf(this).OnPointerMove(sender, e);
 
         public IViewportAccess Access { get { return ViewModelOf(this); } }
 
