@@ -3,7 +3,6 @@ using Prism.Modularity;
 using Prism.Regions;
 using Ralvirix.Environment.Events;
 using Ralvirix.Environment.Mvvm;
-using Ralvirix.Modules.Main.Views;
 using Ralvirix.Services.User;
 using Ralvirix.Services.User.Exceptions;
 using Ralvirix.ToolBar;
