@@ -39,7 +39,7 @@ namespace Ralvirix.Services.User
 
         protected IEventAggregator _EventAggregator;
         protected ISerializationService _SerializationService;
-        protected HttpClient _HttpClient = new HttpClient() { Timeout = TimeSpan.FromSeconds(30) };
+        protected HttpClient _HttpClient = new HttpClient();
 
         public UserService(IEventAggregator eventAggregator, ISerializationService serializationService)
         {
@@ -94,14 +94,7 @@ namespace Ralvirix.Services.User
             }
 
             // Confidential data goes even when the snapshot could not be saved.
-            try
-            {
-                _EventAggregator.GetEvent<ObliterateConfidentialData>().Publish();
-            }
-            catch (Exception e)
-            {
-                e.DealMessageError();
-            }
+            _EventAggregator.GetEvent<ObliterateConfidentialData>().Publish();
 
             // Last: the change reopens the login dialog modally before this call returns.
             AuthenticationInfo.IsAuthenticated = false;

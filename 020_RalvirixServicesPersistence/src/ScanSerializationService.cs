@@ -25,7 +25,6 @@ namespace Ralvirix.Services.Persistence
 
         public Task<MeshGeometry3D> ImportAsync(Scan pScan, CancellationToken pToken)
         {
-            ExceptionErrorHandling.Require(pScan, nameof(pScan));
             ExceptionErrorHandling.Require(string.Equals(pScan.Extension, "stl", StringComparison.OrdinalIgnoreCase), "scan " + pScan.FileName + " is an STL file");
             string tPath = pScan.PathAbsolute;
             return Task.Run(() => ToMesh(ReadCorners(tPath, pToken), pToken), pToken);
@@ -33,8 +32,6 @@ namespace Ralvirix.Services.Persistence
 
         public void Export(MeshGeometry3D pGeometry, Models.IO.File pTo)
         {
-            ExceptionErrorHandling.Require(pGeometry, nameof(pGeometry));
-            ExceptionErrorHandling.Require(pTo, nameof(pTo));
             using (BinaryWriter tWriter = new BinaryWriter(new FileStream(pTo.PathAbsolute, FileMode.Create)))
             {
                 byte[] tHeader = new byte[BINARY_HEADER_SIZE - 4];

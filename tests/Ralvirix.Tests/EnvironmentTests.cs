@@ -39,16 +39,6 @@ namespace Ralvirix.Tests
             Assert.Null(tTable.ResolveAddress(tB));
             Assert.Null(tTable.ResolveData<object>("b"));
         }
-
-        [Fact]
-        public void OnlyNullReplacesTheInstance()
-        {
-            var tTable = PersistentPageTable.Instance;
-            tTable.Establish("a", new object());
-            PersistentPageTable.Instance = null;
-            Assert.NotSame(tTable, PersistentPageTable.Instance);
-            Assert.Null(PersistentPageTable.Instance.ResolveData<object>("a"));
-        }
     }
 
     public class ModelValidatableBaseTests

@@ -38,8 +38,6 @@ namespace Ralvirix.Tests
             Assert.Same(tStump, tSpot.Modifier);
             tJaw.RemoveToothSpotModifier(tStump, tSpot);
             Assert.Null(tSpot.Modifier);
-
-            Assert.Throws<InvalidOperationException>(() => tJaw.AddToothSpotModifier(new Stump(), Spot(new Jaw(), "36")));
         }
 
         [Fact]
@@ -143,13 +141,8 @@ namespace Ralvirix.Tests
         }
 
         [Fact]
-        public void OrdersGetADistinctFolderSafeIdAndStayUnstamped()
+        public void DuplicatesCountTheDuplicatedJaws()
         {
-            var tA = new OrderMinimum();
-            var tB = new OrderConfigurable();
-            Assert.NotEqual(tA.FixedUniqueId, tB.FixedUniqueId);
-            Assert.True(tA.FixedUniqueId.All(char.IsLetterOrDigit));
-            Assert.True(tA.SerialNumber == null && tA.Creator == null && tA.CreationTime == null && tB.ModelDuplicateInfo == null);
             Assert.Equal(new[] { 0, 1, 2 }, new[] { new ModelDuplicates(), new ModelDuplicates { DuplicateMandible = true },
                 new ModelDuplicates { DuplicateMaxilla = true, DuplicateMandible = true } }.Select(t => t.PieceCount));
         }

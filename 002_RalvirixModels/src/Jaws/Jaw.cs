@@ -1,4 +1,3 @@
-using Ralvirix.Environment.DotNetExtensions;
 using Ralvirix.Environment.Models;
 using Ralvirix.Models.Localization;
 using System;
@@ -28,17 +27,15 @@ namespace Ralvirix.Models.Jaws
         /// </summary>
         public void AddToothSpotModifier(ToothSpotModifierBase pModifier, ToothSpot pSpot)
         {
-            ExceptionErrorHandling.Require(pModifier, nameof(pModifier));
-            ExceptionErrorHandling.Require(ToothSpots.Contains(pSpot), "spot of this jaw");
             pSpot.Modifier = pModifier;
         }
 
         /// <summary>
-        /// Detaches the modifier only while the spot holds it, so a null modifier changes nothing.
+        /// Detaches the modifier only while the spot holds it; a null modifier leaves a spot without one as it is.
         /// </summary>
         public void RemoveToothSpotModifier(ToothSpotModifierBase pModifier, ToothSpot pSpot)
         {
-            if (pModifier != null && pSpot.Modifier == pModifier)
+            if (pSpot.Modifier == pModifier)
                 pSpot.Modifier = null;
         }
 

@@ -17,11 +17,7 @@ namespace Prism.Ioc
   {
     IContainerRegistry RegisterInstance<T>(T instance);
 
-    IContainerRegistry RegisterSingleton<T>();
-
     IContainerRegistry RegisterSingleton<TFrom, TTo>() where TTo : TFrom;
-
-    IContainerRegistry Register<TFrom, TTo>() where TTo : TFrom;
 
     /// <summary>Makes the view a navigation target named name (default: the view's type name).</summary>
     IContainerRegistry RegisterForNavigation<TView>(string name = null);
@@ -59,21 +55,9 @@ namespace Prism.Ioc
       return this;
     }
 
-    public IContainerRegistry RegisterSingleton<T>()
-    {
-      _Unity.RegisterSingleton<T>();
-      return this;
-    }
-
     public IContainerRegistry RegisterSingleton<TFrom, TTo>() where TTo : TFrom
     {
       _Unity.RegisterSingleton<TFrom, TTo>();
-      return this;
-    }
-
-    public IContainerRegistry Register<TFrom, TTo>() where TTo : TFrom
-    {
-      _Unity.RegisterType<TFrom, TTo>();
       return this;
     }
 
