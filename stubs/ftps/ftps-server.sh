@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
 # Stands in for the order-intake FTPS server: Debian's vsftpd on 127.0.0.1 with explicit TLS, one
-# test account and the fixed self-signed certificate of this folder (clients pin ftp.cer).
+# test account, the program's two accounts (015 FtpService) and the fixed self-signed certificate of
+# this folder (clients pin ftp.cer).
 # Usage (as root): ftps-server.sh start | stop     FTPS_PORT overrides the port 2121.
 # Runtime files (config, pid, logs) go to run/ beside this script, which git ignores.
 set -euo pipefail
@@ -10,6 +11,9 @@ port=${FTPS_PORT:-2121}
 user=ftpuser
 pass=ftp-pass-123
 dir=/home/$user/in/
+# The program's accounts, exactly as FtpService gives them. It uploads under a relative name, so
+# their home is the target folder; they share the test account's group and so its files.
+program_accounts=("ftp-user-3:<FTP_PASSWORD>" "Sender:<DEV_FTP_PASSWORD>")
 
 case "${1:-}" in
 start)
@@ -21,7 +25,12 @@ start)
     # A real account: vsftpd logs local users in through PAM (the shell must be in /etc/shells).
     id "$user" >/dev/null 2>&1 || useradd -m -s /bin/sh "$user"
     echo "$user:$pass" | chpasswd
-    mkdir -p "$dir" && chown "$user:" "$dir"
+    mkdir -p "$dir" && chown "$user:" "$dir" && chmod 775 "$dir"
+    for account in "${program_accounts[@]}"; do
+      name=${account%%:*}
+      id "$name" >/dev/null 2>&1 || useradd --badname -M -d "$dir" -g "$user" -s /bin/sh "$name"
+      echo "$account" | chpasswd
+    done
     # Both clients need require_ssl_reuse=NO; Mono's also strict_ssl_read_eof=NO.
     cat > "$run/vsftpd.conf" <<CONF
 listen=YES
@@ -32,7 +41,7 @@ background=NO
 anonymous_enable=NO
 local_enable=YES
 write_enable=YES
-local_umask=022
+local_umask=002
 secure_chroot_dir=/var/run/vsftpd/empty
 pam_service_name=vsftpd
 connect_from_port_20=NO
@@ -72,6 +81,7 @@ CONF
   fi
   echo "FTPS stand-in on 127.0.0.1 port $port (explicit TLS)"
   echo "  account $user / $pass, target folder $dir"
+  for account in "${program_accounts[@]}"; do echo "  account ${account%%:*} / ${account#*:}, starts in $dir"; done
   echo "  certificate to pin: $here/ftp.cer"
   ;;
 stop)

@@ -169,7 +169,7 @@ namespace Ralvirix.Tests
             Assert.Contains("Merk.: A\n", tText);
         }
 
-        // Zips like FtpService and uploads through a real uploader, pinning 015's hex certificate.
+        // Zips like FtpService and uploads through a real uploader with its account and relative name, pinning 015's hex certificate.
         class StandInFtpService : IFtpService
         {
             readonly FTPUploader.FTPSUploader _Uploader = new FTPUploader.FTPSUploader("127.0.0.1", true, "");
@@ -180,14 +180,14 @@ namespace Ralvirix.Tests
                 _Uploader.FTPSConfig.CertData = Convert.FromHexString(System.IO.File.ReadAllText(
                     Path.Combine(AppContext.BaseDirectory, "../../../../../015_RalvirixServicesSolsaLix/src/ftps_ralvirix.cer")));
                 _Uploader.Start();
-                _Uploader.Login("ftpuser", "ftp-pass-123");
+                _Uploader.Login("ftp-user-3", "<FTP_PASSWORD>");
             }
 
             public FTPUploader.Job UploadFolder(string pLocalPath, string pTargetFolderName)
             {
                 System.IO.File.Delete(pLocalPath + ".zip");
                 ZipFile.CreateFromDirectory(pLocalPath, pLocalPath + ".zip", CompressionLevel.NoCompression, false);
-                return _Uploader.QueueUpload(pLocalPath + ".zip", Dir + pTargetFolderName + ".zip");
+                return _Uploader.QueueUpload(pLocalPath + ".zip", pTargetFolderName + ".zip");
             }
 
             public void Dispose() => _Uploader.Stop();
