@@ -24,7 +24,8 @@ namespace Ralvirix.Services.User
     /// <summary>
     /// Signs the customer in through the ERP's SOAP customer check. Each customer works in
     /// LocalApplicationData/Ralvirix/&lt;customer number&gt; (on Linux under XDG_DATA_HOME), where
-    /// logout saves the session snapshot that the next login restores.
+    /// logout, or leaving the program signed in, saves the session snapshot that the next login
+    /// restores.
     /// </summary>
     public class UserService : IUserService
     {
@@ -45,6 +46,7 @@ namespace Ralvirix.Services.User
         {
             _EventAggregator = eventAggregator;
             _SerializationService = serializationService;
+            eventAggregator.GetEvent<Shutdown>().Subscribe(() => { if (AuthenticationInfo.IsAuthenticated) SaveSession(); });
         }
 
         public async Task LoginAsync()
@@ -82,6 +84,17 @@ namespace Ralvirix.Services.User
 
         public void Logout()
         {
+            SaveSession();
+
+            // Confidential data goes even when the snapshot could not be saved.
+            _EventAggregator.GetEvent<ObliterateConfidentialData>().Publish();
+
+            // Last: the change reopens the login dialog modally before this call returns.
+            AuthenticationInfo.IsAuthenticated = false;
+        }
+
+        protected void SaveSession()
+        {
             try
             {
                 SnapshotBundle tBundle = new SnapshotBundle();
@@ -92,12 +105,6 @@ namespace Ralvirix.Services.User
             {
                 e.DealMessageError();
             }
-
-            // Confidential data goes even when the snapshot could not be saved.
-            _EventAggregator.GetEvent<ObliterateConfidentialData>().Publish();
-
-            // Last: the change reopens the login dialog modally before this call returns.
-            AuthenticationInfo.IsAuthenticated = false;
         }
     }
 }

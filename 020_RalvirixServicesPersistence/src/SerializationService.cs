@@ -22,9 +22,11 @@ namespace Ralvirix.Services.Persistence
             Formatting = Formatting.Indented,
         };
 
+        /// <summary>
+        /// The folder must exist: a removed order's folder is not created again.
+        /// </summary>
         public void ObjectToFile(object pObject, string pFolderPath, string pFileName)
         {
-            Directory.CreateDirectory(pFolderPath);
             // Declared as object, so the root carries its type name too.
             System.IO.File.WriteAllText(Path.Combine(pFolderPath, pFileName), JsonConvert.SerializeObject(pObject, typeof(object), _Settings));
         }

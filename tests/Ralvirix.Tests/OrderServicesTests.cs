@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using HelixToolkit.SharpDX.Core;
 using Prism.Events;
 using Ralvirix.Environment.DotNetExtensions;
+using Ralvirix.Environment.Events;
 using Ralvirix.Models.IO;
 using Ralvirix.Models.IO.Events;
 using Ralvirix.Models.Orders;
@@ -148,7 +149,12 @@ namespace Ralvirix.Tests
             Assert.False(IOFile.Exists(Path.Combine(tFolder, "scan.stl")));
             Assert.True(IOFile.Exists(tOriginal));
 
+            // Deleted as the order list deletes a selected order; the log-out's snapshot does not write it back.
+            _Focus.SelectOrder(tOrder);
+            _Focus.StopOrderEditProcess(_Focus.OrderToProcess(tOrder));
             _Orders.RemoveOrder(tOrder);
+            Assert.False(Directory.Exists(tFolder));
+            _User.Logout();
             Assert.False(Directory.Exists(tFolder));
         }
 
@@ -176,9 +182,10 @@ namespace Ralvirix.Tests
             Assert.False(tDirty.IsDirty);
             Assert.False(IOFile.Exists(Path.Combine(Folder(tClean), "exchange.json")));
 
-            // Next session, with one order folder renamed meanwhile.
+            // Edited, then the program is closed while signed in; next session, with one order folder renamed meanwhile.
+            tActive.ForPatient.Surname = "Berg";
             string tWorking = _User.WorkingPath;
-            _User.Logout();
+            _Events.GetEvent<Shutdown>().Publish();
             Start();
             Directory.Move(Path.Combine(tWorking, tDirty.FixedUniqueId), Path.Combine(tWorking, "renamed"));
             await Login();
@@ -188,6 +195,10 @@ namespace Ralvirix.Tests
             Assert.True(IOFile.Exists(Path.Combine(Folder(tDirty), "exchange.json")));
             OrderConfigurable tRestored = Assert.IsType<OrderConfigurable>(_Orders.Orders.Single(t => t.FixedUniqueId == tActive.FixedUniqueId));
             Assert.Equal(Path.Combine(Folder(tRestored), "jaw.stl"), Assert.Single(tRestored.Files).Path);
+            Assert.Equal("Berg", tRestored.ForPatient.Surname);
+            OrderMinimum tNext = new OrderMinimum();
+            _Orders.RegisterOrder(tNext);
+            Assert.Equal("003", tNext.SerialNumber);
             tRestored.Files.Add(new Models.IO.File(Source("c", "extra.stl")));   // still followed
             Assert.True(IOFile.Exists(Path.Combine(Folder(tRestored), "extra.stl")));
         }

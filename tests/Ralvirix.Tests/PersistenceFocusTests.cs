@@ -49,7 +49,7 @@ namespace Ralvirix.Tests
             tOrder.Files.Add(new Models.IO.File("notes.pdf"));
             tOrder.EditJaw.AddToothSpotModifier(new Implant(), tOrder.EditJaw.ToothSpots.First(t => t.Name == "36"));
 
-            string tFolder = At(tOrder.FixedUniqueId);   // missing: created
+            string tFolder = Directory.CreateDirectory(At(tOrder.FixedUniqueId)).FullName;
             _Serializer.ObjectToFile(tOrder, tFolder, "exchange.json");
             string tText = IOFile.ReadAllText(Path.Combine(tFolder, "exchange.json"));
             Assert.Contains("catalogue.default.st.maxilla", tText);
