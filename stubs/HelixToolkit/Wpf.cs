@@ -1,4 +1,4 @@
-// Stand-in for HelixToolkit.SharpDX (not served): WPF viewport, scene host, camera, mouse args, Media3D helpers.
+// Stand-in for HelixToolkit.SharpDX (not served): WPF viewport, its 3D elements (light, mesh model, presenter, scene host), camera, mouse args, Media3D helpers.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -10,6 +10,7 @@ using System.Windows.Media.Media3D;
 using HelixToolkit.SharpDX.Core;
 using HelixToolkit.SharpDX.Core.Model.Scene;
 using Vector3 = SharpDX.Vector3;
+using Geometry3D = HelixToolkit.SharpDX.Core.Geometry3D;
 
 [assembly: XmlnsDefinition("http://helix-toolkit.org/wpf/SharpDX", "HelixToolkit.Wpf.SharpDX")]
 
@@ -19,6 +20,24 @@ namespace HelixToolkit.Wpf.SharpDX
     [ContentProperty(nameof(Items))]
     public class Viewport3DX : Control
     {
+        public Viewport3DX()
+        {
+            // The 3D items are logical children, so they inherit the viewport's DataContext.
+            Items.CollectionChanged += (s, e) =>
+            {
+                foreach (var tOld in e.OldItems ?? new object[0]) RemoveLogicalChild(tOld);
+                foreach (var tNew in e.NewItems ?? new object[0]) AddLogicalChild(tNew);
+            };
+        }
+        protected override System.Collections.IEnumerator LogicalChildren => Items.GetEnumerator();
+
+        public static readonly DependencyProperty BackgroundTextureProperty =
+            DependencyProperty.Register(nameof(BackgroundTexture), typeof(TextureModel), typeof(Viewport3DX));
+        public TextureModel BackgroundTexture
+        {
+            get => (TextureModel)GetValue(BackgroundTextureProperty);
+            set => SetValue(BackgroundTextureProperty, value);
+        }
         public static readonly DependencyProperty EffectsManagerProperty =
             DependencyProperty.Register(nameof(EffectsManager), typeof(EffectsManager), typeof(Viewport3DX));
         public static readonly DependencyProperty CameraProperty =
@@ -35,7 +54,7 @@ namespace HelixToolkit.Wpf.SharpDX
             set => SetValue(CameraProperty, value);
         }
         /// <summary>3D children given in XAML; kept, never shown.</summary>
-        public ObservableCollection<object> Items { get; } = new ObservableCollection<object>();
+        public ObservableCollection<Element3D> Items { get; } = new ObservableCollection<Element3D>();
 
         public void ZoomExtents(double animationTime) { }
         public void ZoomExtents(Point3D center, double radius, double animationTime = 0) { }
@@ -43,7 +62,60 @@ namespace HelixToolkit.Wpf.SharpDX
         public IList<HitTestResult> FindHits(Point position) => new List<HitTestResult>();
     }
 
-    public sealed class SceneNodeGroupModel3D : FrameworkElement
+    /// <summary>A 3D item of the viewport: a plain element that keeps its values; nothing is drawn.</summary>
+    public abstract class Element3D : FrameworkElement
+    {
+        public static readonly DependencyProperty TransformProperty =
+            DependencyProperty.Register(nameof(Transform), typeof(Transform3D), typeof(Element3D));
+        public Transform3D Transform
+        {
+            get => (Transform3D)GetValue(TransformProperty);
+            set => SetValue(TransformProperty, value);
+        }
+    }
+
+    public class DirectionalLight3D : Element3D
+    {
+        public static readonly DependencyProperty DirectionProperty =
+            DependencyProperty.Register(nameof(Direction), typeof(Vector3D), typeof(DirectionalLight3D));
+        public Vector3D Direction
+        {
+            get => (Vector3D)GetValue(DirectionProperty);
+            set => SetValue(DirectionProperty, value);
+        }
+    }
+
+    public class MeshGeometryModel3D : Element3D
+    {
+        public static readonly DependencyProperty GeometryProperty =
+            DependencyProperty.Register(nameof(Geometry), typeof(Geometry3D), typeof(MeshGeometryModel3D));
+        public static readonly DependencyProperty MaterialProperty =
+            DependencyProperty.Register(nameof(Material), typeof(Material), typeof(MeshGeometryModel3D));
+        public Geometry3D Geometry
+        {
+            get => (Geometry3D)GetValue(GeometryProperty);
+            set => SetValue(GeometryProperty, value);
+        }
+        public Material Material
+        {
+            get => (Material)GetValue(MaterialProperty);
+            set => SetValue(MaterialProperty, value);
+        }
+    }
+
+    /// <summary>Hosts a 3D element given as a value, such as a view model's scene.</summary>
+    public class Element3DPresenter : Element3D
+    {
+        public static readonly DependencyProperty ContentProperty =
+            DependencyProperty.Register(nameof(Content), typeof(Element3D), typeof(Element3DPresenter));
+        public Element3D Content
+        {
+            get => (Element3D)GetValue(ContentProperty);
+            set => SetValue(ContentProperty, value);
+        }
+    }
+
+    public sealed class SceneNodeGroupModel3D : Element3D
     {
         public GroupNode GroupNode { get; } = new GroupNode();
     }

@@ -2,12 +2,15 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using Prism.Events;
 using Prism.Services.Dialogs;
 using Ralvirix.Clients.OrdersUi.ViewModels;
 using Ralvirix.Models.Jaws;
 using Ralvirix.Models.Orders;
 using Ralvirix.Services.Catalogue.Models;
 using Ralvirix.Services.Catalogue.Services;
+using Ralvirix.Services.Editing;
+using Ralvirix.Services.Persistence;
 using Ralvirix.Services.SolsaLix;
 using Xunit;
 using State = Ralvirix.Clients.OrdersUi.ViewModels.OrderSendDialogueViewModel.eState;
@@ -150,6 +153,29 @@ namespace Ralvirix.Tests
             tImplant.Manufacturer = null;
             Assert.Equal(ImplantConfiguratorViewModel.MODE_KNOWN_DETAILS, tDialog.Mode);
             Assert.False(tDialog.CanCloseDialog());
+        }
+
+        [Fact]
+        public void ConfiguratorPreviewsTheScanChosenInTheProcessActiveAtItsCreation()
+        {
+            var tStl = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".stl");
+            File.WriteAllText(tStl, "solid t\nfacet normal 0 0 1\nouter loop\nvertex 0 0 0\nvertex 1 0 0\nvertex 0 1 0\nendloop\nendfacet\nendsolid t\n");
+            var tFocus = new UserFocusService(new EventAggregator());
+            tFocus.EditOrder(new OrderConfigurable());
+            // Created as navigation creates it: after the order's process became active.
+            var tConfigurator = new OrderConfiguratorViewModel(null, _Dialogs, tFocus, null, new Catalogue(), null, new EventAggregator(), null, new ScanSerializationService());
+            try
+            {
+                tFocus.OrderEditingInfo.ActiveProcess.PreviewedFile = new Models.IO.Scan { Path = tStl };
+                Assert.True(SpinWait.SpinUntil(() => tConfigurator.PreviewedMesh != null, 10000));
+                Assert.Equal(new[] { 0, 1, 2 }, tConfigurator.PreviewedMesh.Indices);
+                tFocus.OrderEditingInfo.ActiveProcess.PreviewedFile = new Models.IO.File(tStl);
+                Assert.Null(tConfigurator.PreviewedMesh);
+            }
+            finally
+            {
+                File.Delete(tStl);
+            }
         }
 
         // Uploads through a real uploader to the FTPS stand-in: the file given, under a fresh name.

@@ -31,6 +31,13 @@ namespace Ralvirix.Clients.OrdersUi.ViewModels
 
         DelegateCommand<Ralvirix.Models.IO.File> _CmdRemoveFile = null;
         public DelegateCommand<Ralvirix.Models.IO.File> CmdRemoveFile { get => _CmdRemoveFile ?? (_CmdRemoveFile = new DelegateCommand<Ralvirix.Models.IO.File>(ExecCmdRemoveFile, CanManipulateFileCollection)); }
+
+        DelegateCommand<Ralvirix.Models.IO.File> _CmdPreviewFile = null;
+        /// <summary>
+        /// The chosen file becomes the active process's previewed file, which the configurator
+        /// shows.
+        /// </summary>
+        public DelegateCommand<Ralvirix.Models.IO.File> CmdPreviewFile { get => _CmdPreviewFile ?? (_CmdPreviewFile = new DelegateCommand<Ralvirix.Models.IO.File>(ExecCmdPreviewFile, CanManipulateFileCollection)); }
         #endregion
 
         #region --GETTERS/SETTERS _-----
@@ -105,6 +112,11 @@ namespace Ralvirix.Clients.OrdersUi.ViewModels
             ConfiguredOrder.Files.Remove(obj);
         }
 
+
+        private void ExecCmdPreviewFile(Ralvirix.Models.IO.File obj)
+        {
+            _FocusService.OrderEditingInfo.ActiveProcess.PreviewedFile = obj;
+        }
 
         private void ExecCmdAddFiles()
         {

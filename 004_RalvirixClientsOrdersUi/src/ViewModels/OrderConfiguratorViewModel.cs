@@ -311,6 +311,8 @@ namespace Ralvirix.Clients.OrdersUi.ViewModels
 		{
 			_FileService = fileService;
 			_ScanSerializationService = scanSerializationService;
+			// Created after the process it shows became active: that process is watched as later ones are.
+			OnActiveProcessChanged( null, _FocusService.OrderEditingInfo.ActiveProcess );
 		}
 	}
 }
