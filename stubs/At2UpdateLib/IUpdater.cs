@@ -6,9 +6,6 @@ namespace At2UpdateLib.Interfaces
 {
   public interface IUpdater<TVersion>
   {
-    /// <summary>The newest version offered that is newer than the running one; default when there is none.</summary>
-    TVersion FindNewerVersion();
-
     /// <summary>Installs the target version, reporting its progress.</summary>
     Task UpdateAsync(TVersion target, IProgress<OperationState> progress);
   }

@@ -40,7 +40,7 @@ namespace HelixToolkit.SharpDX.Core
         private readonly IntCollection _Indices = new IntCollection();
 
         /// <summary>UV sphere, y up: (phiDiv + 1) rings of (thetaDiv + 1) vertices, counter-clockwise seen from outside.</summary>
-        public void AddSphere(Vector3 center, double radius = 1, int thetaDiv = 32, int phiDiv = 32)
+        public void AddSphere(Vector3 center, double radius, int thetaDiv, int phiDiv)
         {
             int tStart = _Positions.Count, tRow = thetaDiv + 1;
             for (int i = 0; i <= phiDiv; i++)

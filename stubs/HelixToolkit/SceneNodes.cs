@@ -8,7 +8,6 @@ namespace HelixToolkit.SharpDX.Core.Model.Scene
     public abstract class SceneNode
     {
         private protected readonly List<SceneNode> ChildNodes = new List<SceneNode>();
-        internal SceneNode Parent;
 
         protected SceneNode() { Items = ChildNodes.AsReadOnly(); }
 
@@ -21,21 +20,10 @@ namespace HelixToolkit.SharpDX.Core.Model.Scene
     {
         public sealed class OnChildNodeChangedArgs : EventArgs
         {
-            public OnChildNodeChangedArgs(SceneNode node) { Node = node; }
-            public SceneNode Node { get; }
         }
 
-        public event EventHandler<OnChildNodeChangedArgs> ChildNodeAdded;
-
-        /// <summary>Appends the node and raises ChildNodeAdded; false for null, this, or a node that already has a parent.</summary>
-        public bool AddChildNode(SceneNode node)
-        {
-            if (node == null || node == this || node.Parent != null) return false;
-            node.Parent = this;
-            ChildNodes.Add(node);
-            ChildNodeAdded?.Invoke(this, new OnChildNodeChangedArgs(node));
-            return true;
-        }
+        /// <summary>Nothing adds child nodes here, so this never fires.</summary>
+        public event EventHandler<OnChildNodeChangedArgs> ChildNodeAdded { add { } remove { } }
     }
 
     public class GroupNode : GroupNodeBase { }

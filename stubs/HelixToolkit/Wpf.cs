@@ -25,7 +25,6 @@ namespace HelixToolkit.Wpf.SharpDX
             // The 3D items are logical children, so they inherit the viewport's DataContext.
             Items.CollectionChanged += (s, e) =>
             {
-                foreach (var tOld in e.OldItems ?? new object[0]) RemoveLogicalChild(tOld);
                 foreach (var tNew in e.NewItems ?? new object[0]) AddLogicalChild(tNew);
             };
         }
@@ -57,7 +56,7 @@ namespace HelixToolkit.Wpf.SharpDX
         public ObservableCollection<Element3D> Items { get; } = new ObservableCollection<Element3D>();
 
         public void ZoomExtents(double animationTime) { }
-        public void ZoomExtents(Point3D center, double radius, double animationTime = 0) { }
+        public void ZoomExtents(Point3D center, double radius, double animationTime) { }
         public void ZoomToRectangle(Rect rectangle) { }
         public IList<HitTestResult> FindHits(Point position) => new List<HitTestResult>();
     }
@@ -123,7 +122,7 @@ namespace HelixToolkit.Wpf.SharpDX
     public class MouseMove3DEventArgs : EventArgs
     {
         public MouseMove3DEventArgs(object source, HitTestResult hitTestResult, Point position,
-            Viewport3DX viewport = null, InputEventArgs originalInputEventArgs = null)
+            Viewport3DX viewport, InputEventArgs originalInputEventArgs)
         {
             HitTestResult = hitTestResult;
         }

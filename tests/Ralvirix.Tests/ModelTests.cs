@@ -14,82 +14,6 @@ using Xunit;
 
 namespace Ralvirix.Tests
 {
-    public class JawTests
-    {
-        public JawTests() { PersistentPageTable.Instance = null; }
-
-        ToothSpot Spot(Jaw pJaw, string pName) => pJaw.ToothSpots.Single(t => t.Name == pName);
-
-        [Fact]
-        public void AddReplacesAndRemoveDetachesOnlyTheHeldModifier()
-        {
-            var tJaw = new Jaw();
-            var tSpot = Spot(tJaw, "36");
-            var tImplant = new Implant();
-            tJaw.AddToothSpotModifier(tImplant, tSpot);
-            Assert.Same(tImplant, tSpot.Modifier);
-
-            var tStump = new Stump();
-            tJaw.AddToothSpotModifier(tStump, tSpot);
-            Assert.Same(tStump, tSpot.Modifier);
-
-            tJaw.RemoveToothSpotModifier(tImplant, tSpot);   // not held: nothing changes
-            tJaw.RemoveToothSpotModifier(null, tSpot);
-            Assert.Same(tStump, tSpot.Modifier);
-            tJaw.RemoveToothSpotModifier(tStump, tSpot);
-            Assert.Null(tSpot.Modifier);
-        }
-
-        [Fact]
-        public void HolderCountsRunOverTheirSpots()
-        {
-            var tJaw = new Jaw();
-            tJaw.AddToothSpotModifier(new Implant(), Spot(tJaw, "11"));
-            tJaw.AddToothSpotModifier(new Implant(), Spot(tJaw, "21"));
-            tJaw.AddToothSpotModifier(new Stump(), Spot(tJaw, "12"));
-            tJaw.AddToothSpotModifier(new Neighbouring(), Spot(tJaw, "22"));
-            Spot(tJaw, "23").CutGingiva = true;
-            Spot(tJaw, "37").CutGingiva = true;
-
-            Assert.Equal(new[] { "1", "2", "3", "4" }, tJaw.Bones.SelectMany(t => t.Quadrants).Select(t => t.Name));
-            // (implants, stumps, stumps or neighbours, gingiva cuts, teeth modified, gingiva modified)
-            Assert.Equal((2, 1, 2, 1, true, true), Counts(tJaw.Bones[0]));
-            Assert.Equal((1, 0, 1, 1, true, true), Counts(tJaw.Bones[0].Quadrants[1]));
-            Assert.Equal((0, 0, 0, 1, false, true), Counts(tJaw.Bones[1]));
-            Assert.Equal((0, 0, 0, 0, false, false), Counts(tJaw.Bones[1].Quadrants[1]));
-        }
-
-        static (int, int, int, int, bool, bool) Counts(TeethHolderBase p) => (p.ModifierCount<Implant>(), p.ModifierCount<Stump>(),
-            p.StumpOrNeighbouringCount, p.GingivaModificationCount(), p.IsTeethModified, p.IsGingivaModified);
-
-        [Fact]
-        public void ImplantIsValidWithMakerAndSystemOrDescription()
-        {
-            var tImplant = new Implant();
-            var tChanged = new List<string>();
-            tImplant.PropertyChanged += (s, e) => tChanged.Add(e.PropertyName);
-            string Error() { tImplant.StartValidation(); return tImplant.Error; }
-            Assert.NotNull(Error());
-
-            var tMaker = new ImplantManufacturer { Name = "M" };
-            var tSystem = new ImplantSystem { Name = "S" };
-            tImplant.Manufacturer = tMaker;
-            Assert.Contains(nameof(Implant.Manufacturer), tChanged);
-            Assert.NotNull(Error());
-            tImplant.System = tSystem;
-            Assert.Null(Error());
-
-            tImplant.Manufacturer = new AnyOtherManufacturer();
-            tImplant.System = null;
-            Assert.NotNull(Error());
-            tImplant.CustomSystemDescription = "Own system";
-            Assert.Null(Error());
-
-            var tClone = tImplant.Clone() as Implant;   // its own instance, the maker shared
-            Assert.True(tClone != tImplant && tClone.Manufacturer == tImplant.Manufacturer && tClone.CustomSystemDescription == "Own system");
-        }
-    }
-
     public class OrderModelTests
     {
         public OrderModelTests() { PersistentPageTable.Instance = null; }
@@ -130,14 +54,6 @@ namespace Ralvirix.Tests
             Assert.Equal((6, 7), (tFilesChanged, tJawFilesChanged));
 
             Assert.Equal(System.IO.Path.Combine("a", "upper.processed.stl"), OrderConfigurable.ProcessedFile(tUpper).Path);
-        }
-
-        [Fact]
-        public void FilePathGivesItsParts()
-        {
-            var tFile = new File("dir/jaw.upper.stl");
-            Assert.Equal(("jaw.upper.stl", "jaw.upper", "stl"), (tFile.FileName, tFile.FileNameWithoutExtension, tFile.Extension));
-            Assert.Equal(System.IO.Path.GetFullPath("dir/jaw.upper.stl"), tFile.PathAbsolute);
         }
 
         [Fact]

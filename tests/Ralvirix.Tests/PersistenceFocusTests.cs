@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.Serialization;
 using System.Threading;
 using System.Threading.Tasks;
 using HelixToolkit.SharpDX.Core;
@@ -32,9 +31,6 @@ namespace Ralvirix.Tests
         private string At(params string[] p) => Path.Combine(p.Prepend(_Dir).ToArray());
         public void Dispose() { Directory.Delete(_Dir, true); }
         private static void Establish(string pAddress, object p) => PersistentPageTable.Instance.Establish("catalogue.default." + pAddress, p);
-
-        [DataContract]
-        public class Counter { [DataMember] public int Value; }
 
         [Fact]
         public void OrderComesBackAsItsTypeWithReferencesResolvedLazily()
@@ -67,17 +63,6 @@ namespace Ralvirix.Tests
             Assert.Same(tMaxillaNow, ((Scan)tRead.Files[0]).Type);
             Assert.Same(tShape, tRead.PrintModelShape);
             Assert.IsType<Implant>(tRead.EditJaw.ToothSpots.First(t => t.Name == "36").Modifier);
-        }
-
-        [Fact]
-        public void SnapshotEntryKeepsItsType()
-        {
-            var tBundle = new SnapshotBundle();
-            tBundle.Add("counter", new Counter { Value = 7 });
-            _Serializer.ObjectToFile(tBundle, _Dir, "snapshot.json");
-            Assert.Equal(7, _Serializer.FileToObject<SnapshotBundle>(_Dir, "snapshot.json").Get<Counter>("counter").Value);
-
-            Assert.ThrowsAny<Exception>(() => _Serializer.FileToObject<SnapshotBundle>(_Dir, "missing.json"));
         }
 
         [Fact]

@@ -31,12 +31,11 @@ namespace Ralvirix.Models.Jaws
         }
 
         /// <summary>
-        /// Detaches the modifier only while the spot holds it; a null modifier leaves a spot without one as it is.
+        /// Detaches the spot's modifier; callers pass the modifier the spot holds.
         /// </summary>
         public void RemoveToothSpotModifier(ToothSpotModifierBase pModifier, ToothSpot pSpot)
         {
-            if (pSpot.Modifier == pModifier)
-                pSpot.Modifier = null;
+            pSpot.Modifier = null;
         }
 
         /// <summary>

@@ -118,7 +118,7 @@ namespace Ralvirix.Clients.OrdersUi.ViewModels
 		}
 		protected void Fail()
 		{
-			// Only the first outcome counts. A later FAILED or SUCCEEDED from the job leaves the
+			// Only the first outcome counts. A later FAILED or COMPLETED from the job leaves the
 			// shown result unchanged.
 			if (State != eState.UPLOADING)
 				return;

@@ -1,9 +1,9 @@
 namespace Ralvirix.Environment.HelixExtensions
 {
-    /// <summary>
-    /// The viewport a pointer event came from.
-    /// </summary>
-    public interface IViewportAccess
-    {
-    }
+  /// <summary>
+  /// The viewport a pointer event came from.
+  /// </summary>
+  public interface IViewportAccess
+  {
+  }
 }

@@ -1,10 +1,10 @@
 namespace Ralvirix.Environment.Models
 {
-    /// <summary>
-    /// Something the lab produces, with the production job it gets by default.
-    /// </summary>
-    public interface IManufacturable
-    {
-        Job JobDefault { get; }
-    }
+  /// <summary>
+  /// Something the lab produces, with the production job it gets by default.
+  /// </summary>
+  public interface IManufacturable
+  {
+    Job JobDefault { get; }
+  }
 }

@@ -1,10 +1,10 @@
 namespace Ralvirix.Environment.Mvvm
 {
-    /// <summary>
-    /// A view model that shows one model, handed to it from outside.
-    /// </summary>
-    public interface IExposesModel<ModelT>
-    {
-        ModelT Model { get; set; }
-    }
+  /// <summary>
+  /// A view model that shows one model, handed to it from outside.
+  /// </summary>
+  public interface IExposesModel<ModelT>
+  {
+    ModelT Model { get; set; }
+  }
 }

@@ -1,7 +1,7 @@
 namespace Ralvirix.Environment.Mvvm
 {
-    public interface INamed
-    {
-        string Name { get; set; }
-    }
+  public interface INamed
+  {
+    string Name { get; set; }
+  }
 }

@@ -3,10 +3,10 @@ using HelixToolkit.Wpf.SharpDX;
 
 namespace Ralvirix.Environment.Services
 {
-    public interface IViewportResourcesService
-    {
-        EffectsManager EffectsManagerDefault { get; }
+  public interface IViewportResourcesService
+  {
+    EffectsManager EffectsManagerDefault { get; }
 
-        Material MaterialPhongVertexColors { get; }
-    }
+    Material MaterialPhongVertexColors { get; }
+  }
 }

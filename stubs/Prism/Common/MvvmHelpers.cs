@@ -1,4 +1,4 @@
-// Stand-in for Prism 8 (not served): MvvmHelpers, acting on a view and on its view model.
+// Stand-in for Prism 8 (not served): MvvmHelpers, acting on a view's view model.
 using System;
 using System.Windows;
 
@@ -6,11 +6,9 @@ namespace Prism.Common
 {
   public static class MvvmHelpers
   {
-    /// <summary>Calls the action on the view if it is a T, and separately on its DataContext if that is a T.</summary>
+    /// <summary>Calls the action on the view's DataContext if that is a T.</summary>
     public static void ViewAndViewModelAction<T>(object view, Action<T> action) where T : class
     {
-      if (view is T viewAsT)
-        action(viewAsT);
       if (view is FrameworkElement element && element.DataContext is T viewModel)
         action(viewModel);
     }

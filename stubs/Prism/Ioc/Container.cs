@@ -19,11 +19,11 @@ namespace Prism.Ioc
 
     IContainerRegistry RegisterSingleton<TFrom, TTo>() where TTo : TFrom;
 
-    /// <summary>Makes the view a navigation target named name (default: the view's type name).</summary>
-    IContainerRegistry RegisterForNavigation<TView>(string name = null);
+    /// <summary>Makes the view a navigation target named by the view's type name.</summary>
+    IContainerRegistry RegisterForNavigation<TView>();
 
-    /// <summary>Makes the view a dialog named name (default: the view's type name) shown with that view model.</summary>
-    IContainerRegistry RegisterDialog<TView, TViewModel>(string name = null) where TViewModel : IDialogAware;
+    /// <summary>Makes the view a dialog named by the view's type name, shown with that view model.</summary>
+    IContainerRegistry RegisterDialog<TView, TViewModel>() where TViewModel : IDialogAware;
   }
 
   public static class ContainerProviderExtensions
@@ -61,15 +61,15 @@ namespace Prism.Ioc
       return this;
     }
 
-    public IContainerRegistry RegisterForNavigation<TView>(string name = null)
+    public IContainerRegistry RegisterForNavigation<TView>()
     {
-      _Unity.RegisterType(typeof(object), typeof(TView), name ?? typeof(TView).Name);
+      _Unity.RegisterType(typeof(object), typeof(TView), typeof(TView).Name);
       return this;
     }
 
-    public IContainerRegistry RegisterDialog<TView, TViewModel>(string name = null) where TViewModel : IDialogAware
+    public IContainerRegistry RegisterDialog<TView, TViewModel>() where TViewModel : IDialogAware
     {
-      _Unity.RegisterType(typeof(object), typeof(TView), name ?? typeof(TView).Name);
+      _Unity.RegisterType(typeof(object), typeof(TView), typeof(TView).Name);
       ViewModelLocator.Register(typeof(TView), typeof(TViewModel));
       return this;
     }

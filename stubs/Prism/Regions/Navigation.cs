@@ -5,14 +5,10 @@ namespace Prism.Regions
 {
   public class NavigationContext
   {
-    public NavigationContext(IRegion region, string target)
+    public NavigationContext(string target)
     {
-      Region = region;
       Target = target;
     }
-
-    /// <summary>The region being navigated.</summary>
-    public IRegion Region { get; }
 
     /// <summary>The name the target view is registered under (RegisterForNavigation).</summary>
     public string Target { get; }

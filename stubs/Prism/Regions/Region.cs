@@ -14,9 +14,6 @@ namespace Prism.Regions
     IViewsCollection Views { get; }
 
     IRegionBehaviorCollection Behaviors { get; }
-
-    /// <summary>Adds a view (no-op if present). A ContentControl region shows one view, so the new one replaces (removes) the current.</summary>
-    void Add(object view);
   }
 
   public interface IViewsCollection : IEnumerable<object>, INotifyCollectionChanged

@@ -78,7 +78,7 @@ namespace Prism.Regions
     {
       if (!_Regions.Map.TryGetValue(regionName, out Region region))
         return;
-      var context = new NavigationContext(region, source);
+      var context = new NavigationContext(source);
       List<object> current = region.Views.ToList();
       Confirm(current.SelectMany(Parts<IConfirmNavigationRequest>).ToList(), 0, context, () => Navigate(region, context, current));
     }
@@ -99,7 +99,7 @@ namespace Prism.Regions
     private void Navigate(Region region, NavigationContext context, List<object> current)
     {
       // An existing view of the target type is reused unless it (or its view model) declines.
-      object view = region.Views.FirstOrDefault(v => (v.GetType().Name == context.Target || v.GetType().FullName == context.Target)
+      object view = region.Views.FirstOrDefault(v => v.GetType().Name == context.Target
                                                      && Parts<INavigationAware>(v).All(a => a.IsNavigationTarget(context)))
                     ?? CreateView(_Container.Resolve(typeof(object), context.Target));
       foreach (INavigationAware aware in current.SelectMany(Parts<INavigationAware>))

@@ -1,7 +1,6 @@
-// Stand-in for Prism 8 (not served): dialog parameters, a key/value list read with type conversion.
+// Stand-in for Prism 8 (not served): dialog parameters, a key/value list read back by type.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 
 namespace Prism.Services.Dialogs
 {
@@ -52,7 +51,7 @@ namespace Prism.Services.Dialogs
       return false;
     }
 
-    // Null gives default(T); an assignable value is taken as is; enums and IConvertible values are converted.
+    // Null gives default(T); an assignable value is taken as is.
     private static bool TryConvert<T>(object raw, out T value)
     {
       value = default;
@@ -63,23 +62,7 @@ namespace Prism.Services.Dialogs
         value = same;
         return true;
       }
-      Type target = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
-      try
-      {
-        if (target.IsEnum && raw is string name)
-          value = (T)Enum.Parse(target, name);
-        else if (target.IsEnum && raw is IConvertible)
-          value = (T)Enum.ToObject(target, Convert.ChangeType(raw, Enum.GetUnderlyingType(target), CultureInfo.InvariantCulture));
-        else if (raw is IConvertible && typeof(IConvertible).IsAssignableFrom(target))
-          value = (T)Convert.ChangeType(raw, target, CultureInfo.InvariantCulture);
-        else
-          return false;
-        return true;
-      }
-      catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException || e is ArgumentException)
-      {
-        return false;
-      }
+      return false;
     }
   }
 }

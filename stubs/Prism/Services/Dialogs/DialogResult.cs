@@ -5,12 +5,8 @@ namespace Prism.Services.Dialogs
   {
     None = 0,
     OK = 1,
-    Cancel = 2,
-    Abort = 3,
-    Retry = 4,
     Ignore = 5,
     Yes = 6,
-    No = 7,
   }
 
   public interface IDialogResult
