@@ -47,11 +47,10 @@ namespace Ralvirix.Models
             // Convert the string variant ID to an integer
             if (int.TryParse(variantText, out int variantId))
             {
-                // Both properties are set only when the text parses as an integer. Otherwise
-                // Variant stays 0 and Color stays the default Color value.
+                // Variant is set only when the text parses as an integer, otherwise it stays 0.
                 Variant = variantId;
-                Color = color;
             }
+            Color = color;
         }
     }
 }

@@ -97,7 +97,7 @@ namespace Ralvirix.Models.Orders
         {
             string result = "";
 #pragma warning disable S2589 // Boolean expressions should not be gratuitous
-            foreach (char c in p)
+            foreach (char c in p ?? "")
                 if (!Char.IsDigit(c))
                     result += c.ToString();
 #pragma warning restore S2589 // Boolean expressions should not be gratuitous

@@ -118,6 +118,9 @@ namespace Ralvirix.Services.SolsaLix
             catch (Exception exception)
             {
                 exception.DealMessageError();
+                // A partial archive would be sent as if whole; without it the queued job fails.
+                if (System.IO.File.Exists(tZipPath))
+                    System.IO.File.Delete(tZipPath);
             }
 
             _CurrentJob = _Uploader.QueueUpload(tZipPath, pTargetFolderName + ".zip");
@@ -126,16 +129,15 @@ namespace Ralvirix.Services.SolsaLix
         }
 
         /// <summary>
-        /// Logs only State and Error changes. Values are read from _CurrentJob, the job most
-        /// recently queued, not from sender.
+        /// Logs only State and Error changes of the job that raised them.
         /// </summary>
         protected void OnJobPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             if (e.PropertyName == nameof(Job.State))
-                Trace.TraceInformation(DEBUG_CONTEXT + $"job state: {_CurrentJob.State}");
+                Trace.TraceInformation(DEBUG_CONTEXT + $"job state: {((Job)sender).State}");
 
             if (e.PropertyName == nameof(Job.Error))
-                Trace.TraceError("FTP: job error: " + _CurrentJob.Error);
+                Trace.TraceError("FTP: job error: " + ((Job)sender).Error);
         }
 
         void OnUploaderJobFailed(object sender, Job e)

@@ -103,8 +103,8 @@ namespace Ralvirix.Services.Synchronization
 		{
 			try
 			{
-				// enumerate all directories in the current working directory
-				foreach (string dir in Directory.EnumerateDirectories(_UserService.WorkingPath))
+				// list all directories in the current working directory first, as the loop renames them
+				foreach (string dir in Directory.GetDirectories(_UserService.WorkingPath))
 				{
 					// if one contains the order file
 					if (System.IO.File.Exists(System.IO.Path.Combine(dir, ORDER_EXCHANGE_FILE_NAME)))

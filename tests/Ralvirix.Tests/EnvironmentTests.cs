@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using Ralvirix.Environment.DotNetExtensions;
 using Ralvirix.Environment.Models;
+using Ralvirix.Environment.Mvvm;
 using Xunit;
 
 namespace Ralvirix.Tests
@@ -99,6 +101,27 @@ namespace Ralvirix.Tests
             Assert.Null(tChild["P"]);
             Assert.Null(tParent["C"]);
             Assert.Null(tParent.Error);
+        }
+    }
+
+    public class ModelExposerCollectionsSynchronizerTests
+    {
+        class Exposer : IExposesModel<string> { public string Model { get; set; } }
+
+        [Fact]
+        public void ExposersFollowTheModelsThroughAddRemoveAndClear()
+        {
+            var tModels = new ObservableCollection<string> { "a" };
+            var tExposers = new List<Exposer>();
+            var tRemoved = new List<string>();
+            var tSync = new ModelExposerCollectionsSynchronizer<string, Exposer, Exposer>(tModels, tExposers);
+            tSync.ExposerRemoved += e => tRemoved.Add(e.Model);
+            tModels.Add("b");
+            tModels.Remove("a");
+            Assert.Equal("b", Assert.Single(tExposers).Model);
+            tModels.Clear();
+            Assert.Empty(tExposers);
+            Assert.Equal(new[] { "a", "b" }, tRemoved);
         }
     }
 }

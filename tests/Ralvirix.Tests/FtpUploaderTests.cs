@@ -118,6 +118,9 @@ namespace Ralvirix.Tests
             tUp.JobRetrying += (s, e) => Interlocked.Increment(ref tRetrying);
             var tPaused = Queue(tUp, 800);
             var tStoppedJob = Queue(tUp, 800);
+            var tQueued = Queue(tUp, 4);   // behind the two: paused before it starts
+            tQueued.Pause();
+            Assert.Equal(Job.FTPJobState.PAUSED, tQueued.State);
             WaitFor(() => tPaused.Progress > 20 && tStoppedJob.Progress > 20, tPaused);
 
             tPaused.Pause();
@@ -139,11 +142,13 @@ namespace Ralvirix.Tests
             tUp.FTPSConfig.UploadLimit = 0;
             tPaused.Resume();
             tStoppedJob.Retry();
+            tQueued.Resume();
             Assert.Equal(1, tRetrying);
-            WaitFor(() => tPaused.State == Job.FTPJobState.COMPLETED && tStoppedJob.State == Job.FTPJobState.COMPLETED, tPaused);
+            WaitFor(() => new[] { tPaused, tStoppedJob, tQueued }.All(j => j.State == Job.FTPJobState.COMPLETED), tPaused);
             Assert.True(tLowest >= tPausedAt - 1, $"{tLowest} after pausing at {tPausedAt}");
             AssertArrivedWhole(0);
             AssertArrivedWhole(1);
+            AssertArrivedWhole(2);
         }
 
         /// <summary>Seconds from the first progress report to the last, so without connecting.</summary>

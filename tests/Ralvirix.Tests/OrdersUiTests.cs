@@ -171,6 +171,8 @@ namespace Ralvirix.Tests
                 Assert.Equal(new[] { 0, 1, 2 }, tConfigurator.PreviewedMesh.Indices);
                 tFocus.OrderEditingInfo.ActiveProcess.PreviewedFile = new Models.IO.File(tStl);
                 Assert.Null(tConfigurator.PreviewedMesh);
+                tFocus.OrderEditingInfo.ActiveProcess.PreviewedFile = new Models.IO.Scan { Path = tStl + ".gone.stl" };
+                Assert.True(SpinWait.SpinUntil(() => !tConfigurator.IsPreviewLoading, 10000));   // a failed import ends the loading
             }
             finally
             {

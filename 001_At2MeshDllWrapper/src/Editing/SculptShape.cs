@@ -52,7 +52,7 @@ namespace At2MeshDllWrapper.Editing
         /// </summary>
         protected static unsafe void SculptTriangleMeshShapeInternal(IntPtr pMeshHandle, int[] pSelection, float[] pWeights, SculptFunction pFunction)
         {
-            // Receives a native vertex array that this method neither returns nor frees.
+            // Receives a native vertex array that this method frees after the call.
             Array_float output = new Array_float();
 
             // Pinned only for the native call; a null array pins as a null pointer.
@@ -62,6 +62,7 @@ namespace At2MeshDllWrapper.Editing
                     try
                     {
                         pFunction(pMeshHandle.ToPointer(), new Array_int(sptr, pSelection.Length, 1), new Array_float(wptr, pWeights.Length, 1), &output);
+                        Exchange.DeleteOutputArrayFloat(output);
                     }
                     catch (Exception e)
                     {

@@ -27,8 +27,6 @@ namespace FTPUploader
         {
             _LocalPath = localPath;
             _RemotePath = remotePath;
-            // Job.Pause cancels this source, so a queued job needs one before it starts.
-            CancelTokenSource = new CancellationTokenSource();
         }
 
         public override void Start()

@@ -19,7 +19,8 @@ namespace FTPUploader
         }
 
 
-        protected CancellationTokenSource CancelTokenSource;
+        // Pause cancels this source, so a job still queued needs one before Start replaces it.
+        protected CancellationTokenSource CancelTokenSource = new CancellationTokenSource();
         protected double JobProgress;
         protected string ExceptionMessage;
         Guid IdValue = Guid.NewGuid();
@@ -110,10 +111,10 @@ namespace FTPUploader
                 bool shouldNotifyChanged = false;
                 lock (_ProgressLock)
                 {
-                    // Changes of 0.01 or less are dropped. Because the comparison is against the
-                    // last stored value, small steps still add up: 0.50 to 0.505 is ignored, then
-                    // 0.515 is stored.
-                    if (Math.Abs(value - JobProgress) > 0.01)
+                    // Changes of 0.01 or less are dropped, except the step to 100. Because the
+                    // comparison is against the last stored value, small steps still add up: 0.50
+                    // to 0.505 is ignored, then 0.515 is stored.
+                    if (Math.Abs(value - JobProgress) > 0.01 || (value == 100 && JobProgress != 100))
                     {
                         JobProgress = value;
                         shouldNotifyChanged = true;

@@ -104,6 +104,12 @@ namespace Ralvirix.Clients.OrdersUi.ViewModels
                 FileMergeNotificationVisibility = Visibility.Collapsed;
             }
         }
+
+        public override void Destroy()
+        {
+            TickProvider.Instance.Remove(OnTick, TickProvider.INTERVAL_100_MS);
+            base.Destroy();
+        }
         #endregion
         #region --- UI RELATED  METHODS ------
 

@@ -256,8 +256,13 @@ namespace Ralvirix.Clients.OrdersUi.ViewModels
 				PreviewedMesh = someMesh;
 				IsPreviewLoading = false;
 			}
+			catch ( OperationCanceledException )
+			{
+				// A newer call cancelled this import and has set IsPreviewLoading itself.
+			}
 			catch ( Exception e )
 			{
+				IsPreviewLoading = false;
 				e.DealMessageError();
 			}
 		}
@@ -283,9 +288,10 @@ namespace Ralvirix.Clients.OrdersUi.ViewModels
 
 		public override void Destroy()
 		{
-			// The cancellation source is disposed and the order handler detached before
-			// base.Destroy unsubscribes from process changes.
+			// The cancellation source is disposed and the order and process handlers detached
+			// before base.Destroy unsubscribes from process changes.
 			_PreviewCancellation.Dispose();
+			_FocusService.OrderEditingInfo.ActiveProcess.SubscribeItemPropertyChanged( null, OnActiveProcessPropertyChanged );
 
 			if ( !(_Observing is null) )
 			{

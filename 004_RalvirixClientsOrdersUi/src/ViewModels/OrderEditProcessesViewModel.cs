@@ -120,6 +120,11 @@ namespace Ralvirix.Clients.OrdersUi.ViewModels
 		{
 			OrderEditingInfo.Processes.CollectionChanged -= OnProcessesCollectionChanged;
 			OrderEditingInfo.PropertyChanged -= OnInfoChanged;
+			if ( !( _ObservedProcess is null ) )
+			{
+				_ObservedProcess.PropertyChanged -= OnProcessPropChanged;
+				_ObservedProcess = null;
+			}
 			base.Destroy();
 		}
 

@@ -42,9 +42,13 @@ namespace Ralvirix.Environment.Mvvm
     protected void OnModelCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
     {
       // Removals run before additions, so a Replace swaps the old model's exposer for a new one.
-      if (e.OldItems != null)
+      // A Reset (Clear) names no old items, so there every exposer whose model is gone goes.
+      var tOldItems = e.Action == NotifyCollectionChangedAction.Reset
+        ? _Exposers.OfType<NewExposerT>().Select(x => x.Model).Where(m => !_Models.Contains(m)).ToList()
+        : e.OldItems;
+      if (tOldItems != null)
       {
-        foreach (object tOldItem in e.OldItems)
+        foreach (object tOldItem in tOldItems)
         {
           var tExposer = ModelToExposer(tOldItem as ModelT);
 

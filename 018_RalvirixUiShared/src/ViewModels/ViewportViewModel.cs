@@ -226,6 +226,8 @@ namespace Ralvirix.UiShared.ViewModels
             // move handling.
             TickProvider.Instance.Add(OnTick, TickProvider.INTERVAL_40_MS);
             this.PropertyChanged += OnThisPropertyChanged;
+            // The initial scene is watched as a replacing one is, from TheScene's setter.
+            _TheScene.GroupNode.ChildNodeAdded += OnSceneChildAdded;
             MeshBuilder tMeshBuilder = new MeshBuilder();
             // Unit sphere with 32 by 32 segments. UpdateVisiblePointer scales it to the event
             // radius.
@@ -425,6 +427,7 @@ namespace Ralvirix.UiShared.ViewModels
 
         public override void Destroy()
         {
+            TickProvider.Instance.Remove(OnTick, TickProvider.INTERVAL_40_MS);
             base.Destroy();
         }
     }
