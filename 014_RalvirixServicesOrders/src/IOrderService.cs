@@ -1,5 +1,3 @@
-#define divider727e0da4add648f1a9e336b3cacdd3de
-
 using Ralvirix.Models.Orders;
 
 using System;

@@ -1,5 +1,3 @@
-#define divider2Fe8c336d74f448da1bae61f45654eb1
-
 using Prism.Events;
 
 using Ralvirix.Environment;
@@ -138,7 +136,7 @@ namespace Ralvirix.Services.Orders
             // every 100000 seconds.
             long timeSpan = ( DateTime.Now - _IdStartDate ).Ticks;
 
-            timeSpan /= 10000000; // get seconds
+            timeSpan /= TimeSpan.TicksPerSecond;
             timeSpan %= 100000;
 
             // Cycles 0..99 per call; e.g. counter 7 at 86399 seconds gives "0786399". Two calls in

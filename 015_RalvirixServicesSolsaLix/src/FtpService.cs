@@ -37,7 +37,7 @@ namespace Ralvirix.Services.SolsaLix
             _Uploader.JobResumed += OnUploaderJobResumed;
 
             _Uploader.FTPSConfig.Port = 21;
-            _Uploader.FTPSConfig.UploadLimit = 00;
+            _Uploader.FTPSConfig.UploadLimit = 0;
             _Uploader.FTPSConfig.MaxParallelJobs = 2;
             // A certificate is loaded only when SSL is on. Any failure here is reported and
             // swallowed, so Start and Login below still run, without CertData.

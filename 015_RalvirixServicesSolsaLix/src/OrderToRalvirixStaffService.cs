@@ -201,12 +201,12 @@ namespace Ralvirix.Services.SolsaLix
                         // The print's default job covers one implant, so 3 implants add 2 implant
                         // jobs. With no implant, it covers one stump instead: 0 implants and 2
                         // stumps add 1 stump job, while 1 implant and 2 stumps add 2.
-                        int tToken = 1;
+                        int tCoveredByPrintJob = 1;
 
-                        for (int i = 0; i < tFor.ModifierCount<Implant>() - tToken; i++)
+                        for (int i = 0; i < tFor.ModifierCount<Implant>() - tCoveredByPrintJob; i++)
                             pJobs.Add(Implant.StaticJobDefault);
-                        tToken = tFor.ModifierCount<Implant>() > 0? 0 : 1;
-                        for (int i = 0; i < tFor.StumpOrNeighbouringCount - tToken; i++)
+                        tCoveredByPrintJob = tFor.ModifierCount<Implant>() > 0? 0 : 1;
+                        for (int i = 0; i < tFor.StumpOrNeighbouringCount - tCoveredByPrintJob; i++)
                             pJobs.Add(Stump.StaticJobDefault);
                         for (int i = 0; i < tFor.GingivaModificationCount(); i++)
                             pJobs.Add(new Job() { Name = "200 170" });

@@ -109,7 +109,7 @@ namespace At2MeshDllWrapper.Special
                     // One segment type per vertex, read from native memory before it is freed.
                     sis.segmenttype = new eSegmentType[sis.vertexcount];
                     for (int index = 0; index < sis.segmenttype.Length; index++)
-                        sis.segmenttype[index] = (eSegmentType)(*(si.segmenttype + index));
+                        sis.segmenttype[index] = *(si.segmenttype + index);
 
                     // Frees the native result, so every read from si must come before this line.
                     DeleteSegmentationInfo(&si);

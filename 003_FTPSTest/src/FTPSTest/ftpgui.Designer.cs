@@ -250,7 +250,7 @@ namespace FTPSTest
 			this.ftps_retry.Size = new System.Drawing.Size(40, 40);
 			this.ftps_retry.TabIndex = 16;
 			this.ftps_retry.UseVisualStyleBackColor = true;
-			this.ftps_retry.Click += new System.EventHandler(this.button1_Click_1);
+			this.ftps_retry.Click += new System.EventHandler(this.retry_Click);
 			// 
 			// ftps_path
 			// 

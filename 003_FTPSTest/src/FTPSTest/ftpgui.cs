@@ -154,7 +154,7 @@ namespace FTPSTest
 			}
 		}
 
-		private void button1_Click_1(object sender, EventArgs e)
+		private void retry_Click(object sender, EventArgs e)
 		{
 			BindingList<FTPUploader.Job> FTPSjobs = FTPSjobBindingSource.DataSource as BindingList<Job>;
 			foreach (DataGridViewRow index in ftps_data.SelectedRows)

@@ -148,8 +148,8 @@ namespace Ralvirix.Clients.OrdersUi.ViewModels
                     pCurrent = pPrefab.Clone() as Implant;
                 }
                 IDialogParameters tParameters = new DialogParameters();
-                tParameters.Add("implant", pCurrent);
-                tParameters.Add("spot", _SetModifierFor);
+                tParameters.Add(ImplantConfiguratorViewModel.PARAMETER_IMPLANT, pCurrent);
+                tParameters.Add(ImplantConfiguratorViewModel.PARAMETER_TOOTH_SPOT, _SetModifierFor);
                 _DialogService.ShowDialog("ImplantConfiguratorView", tParameters, delegate (IDialogResult pResult)
                 {
                     // A null result or any button other than OK keeps the implant that was passed
@@ -162,7 +162,7 @@ namespace Ralvirix.Clients.OrdersUi.ViewModels
                     {
                         // The out argument writes into the captured pCurrent, which is what the
                         // method returns.
-                        ExceptionErrorHandling.Require(pResult.Parameters.TryGetValue("implant", out pCurrent), "get PARAMETER_IMPLANT result");
+                        ExceptionErrorHandling.Require(pResult.Parameters.TryGetValue(ImplantConfiguratorViewModel.PARAMETER_IMPLANT, out pCurrent), "get PARAMETER_IMPLANT result");
                     }
                     catch (Exception e)
                     {

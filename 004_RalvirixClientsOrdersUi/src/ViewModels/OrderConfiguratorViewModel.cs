@@ -252,8 +252,7 @@ namespace Ralvirix.Clients.OrdersUi.ViewModels
 			try
 			{
 				IsPreviewLoading = true;
-				var someMesh = await _ScanSerializationService.ImportAsync( scan, _PreviewCancellation.Token );
-				PreviewedMesh = someMesh;
+				PreviewedMesh = await _ScanSerializationService.ImportAsync( scan, _PreviewCancellation.Token );
 				IsPreviewLoading = false;
 			}
 			catch ( OperationCanceledException )

@@ -66,7 +66,7 @@ namespace Ralvirix.Clients.OrdersUi.ViewModels
 				// change is seen by OnProcessPropChanged, which runs UpdateRegions.
 				OrderEditingInfo.ActiveProcess.Require( "ActiveProcess" );
 				( OrderEditingInfo.ActiveOrder as OrderConfigurable ).Require( "active order is OrderConfigurable" );
-				OrderEditingInfo.ActiveProcess.Stage = 1;
+				OrderEditingInfo.ActiveProcess.Stage = OrderEditProcess.STAGE_PRINT_CREATION;
 			}
 			catch ( Exception e )
 			{
@@ -172,10 +172,10 @@ namespace Ralvirix.Clients.OrdersUi.ViewModels
 				// its current view.
 				switch ( order )
 				{
-					case OrderConfigurable orderConfigurable:
+					case OrderConfigurable:
 						RegionManager.RequestNavigate( "EditRegion", "OrderConfiguratorView" );
 						break;
-					case OrderMinimum orderMinimum:
+					case OrderMinimum:
 						RegionManager.RequestNavigate( "EditRegion", "OrderMinimumEditorView" );
 						break;
 					default:

@@ -85,15 +85,15 @@ namespace Ralvirix.Clients.OrdersUi.ViewModels
 		private void ExecCmdSelectOrder(OrderBase obj) => SelectOrder(obj);
         private void ExecCmdDeleteOrder(OrderBase pOrder)
         {
-            Choose _pushyConfirm = new Choose();
-            _pushyConfirm.Headline = "Löschen bestätigen";
-            _pushyConfirm.Description = "Der Auftrag kann danach nicht wiederhergestellt werden.";
-            string _btnLabelYes = "Löschen";
-            _pushyConfirm.Choices = new string[] { _btnLabelYes, "Abbrechen" };
+            Choose pushyConfirm = new Choose();
+            pushyConfirm.Headline = "Löschen bestätigen";
+            pushyConfirm.Description = "Der Auftrag kann danach nicht wiederhergestellt werden.";
+            string btnLabelYes = "Löschen";
+            pushyConfirm.Choices = new string[] { btnLabelYes, "Abbrechen" };
             // Chosen is read as soon as StartInteraction returns. Any result other than the delete
             // label, including no choice at all, cancels the deletion.
-            _PushyInteractionsService.StartInteraction(_pushyConfirm);
-            if (_pushyConfirm.Chosen != _btnLabelYes)
+            _PushyInteractionsService.StartInteraction(pushyConfirm);
+            if (pushyConfirm.Chosen != btnLabelYes)
                 return;
             DeleteOrder(pOrder);
         }

@@ -38,11 +38,11 @@ namespace Ralvirix.Clients.OrdersUi.ViewModels
                 return;
             }
             // Do the dialogue that lets him post the content
-            DialogParameters _Parameters = new DialogParameters();
-            _Parameters.Add(OrderSendDialogueViewModel.PARAMETER_ORDER_TO_SEND, ConfiguredOrder);
+            DialogParameters parameters = new DialogParameters();
+            parameters.Add(OrderSendDialogueViewModel.PARAMETER_ORDER_TO_SEND, ConfiguredOrder);
             // The result callback does nothing. The dialog records the outcome itself by setting
             // IsSent on the order.
-            _DialogService.ShowDialog("OrderSendDialogueView", _Parameters, result => { });
+            _DialogService.ShowDialog("OrderSendDialogueView", parameters, result => { });
             CmdSend.RaiseCanExecuteChanged();
         }
         protected virtual bool CanExecCmdSend()

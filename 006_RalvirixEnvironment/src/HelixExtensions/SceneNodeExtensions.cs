@@ -18,7 +18,7 @@ namespace Ralvirix.Environment.HelixExtensions
       // Every MeshNode in the tree receives the same material instance.
       foreach (MeshNode tMeshNode in pSceneNode.GetSceneNodeByType<MeshNode>())
       {
-        (tMeshNode as MaterialGeometryNode).Material = pMaterial;
+        tMeshNode.Material = pMaterial;
       }
     }
 

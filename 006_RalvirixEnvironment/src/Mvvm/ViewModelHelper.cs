@@ -17,7 +17,7 @@ namespace Ralvirix.Environment.Mvvm
     public static void RegisterLifetimeEvents<ViewModelT>(FrameworkElement pSource)
     where ViewModelT : ViewModelBase
     {
-      ViewModelT tVM = (pSource as FrameworkElement)?.DataContext as ViewModelT;
+      ViewModelT tVM = pSource?.DataContext as ViewModelT;
       if (tVM == null)
         return;
 

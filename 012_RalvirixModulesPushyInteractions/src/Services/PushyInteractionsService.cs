@@ -1,5 +1,6 @@
 using Prism.Services.Dialogs;
 using Ralvirix.Modules.PushyInteractions.Models;
+using Ralvirix.Modules.PushyInteractions.ViewModels;
 
 namespace Ralvirix.Modules.PushyInteractions.Services
 {
@@ -22,7 +23,7 @@ namespace Ralvirix.Modules.PushyInteractions.Services
 		{
 			// Interaktion als Dialog-Parameter einbinden
 			DialogParameters lParams = new DialogParameters();
-			lParams.Add( "i", p );
+			lParams.Add( DialogueDefaultViewModel.PARAMETER_INTERACTION, p );
 
 			// The name must match the dialog view registered with the dialog service.
 			_DialogService.ShowDialog( "DialogueDefaultView", lParams, pResult => { } );

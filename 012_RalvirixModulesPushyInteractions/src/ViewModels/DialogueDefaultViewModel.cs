@@ -20,8 +20,7 @@ namespace Ralvirix.Modules.PushyInteractions.ViewModels
 			protected set => SetProperty( ref _Interaction, value );
 		}
 		/// <summary>
-		/// The service passes the interaction under the literal key "i", which must stay equal to
-		/// this value.
+		/// The dialog parameter under which the service passes the interaction.
 		/// </summary>
 		public const String PARAMETER_INTERACTION = "i";
 

@@ -27,9 +27,9 @@ namespace Ralvirix.Services.Catalogue.Services {
 		}
 
 		protected CCatalogue CreateDefaultCatalogue() {
-			CCatalogue tReturnment = new CCatalogue();
+			CCatalogue tCatalogue = new CCatalogue();
 
-			tReturnment.PrintMaterials.AddRange(new Material[] {
+			tCatalogue.PrintMaterials.AddRange(new Material[] {
 				new Material { Name="Smoky-white" },
 				new Material { Name="Grey" },
 				new Material { Name="Sand" }
@@ -37,7 +37,7 @@ namespace Ralvirix.Services.Catalogue.Services {
 
 			// Each option's ProposedPersistentAdress becomes part of its stored address, so
 			// changing "none", "max", "mand" or "full" would stop saved orders from resolving.
-			tReturnment.ModelDuplicatesPossibilities.AddRange(new ModelDuplicates[] {
+			tCatalogue.ModelDuplicatesPossibilities.AddRange(new ModelDuplicates[] {
 
 				new ModelDuplicates {
 					Name = Strings.OrderConfigurator_Dental_AdditionalModels_None,
@@ -65,7 +65,7 @@ namespace Ralvirix.Services.Catalogue.Services {
 
 			});
 
-			tReturnment.ScanTypes.AddRange(new ScanType[] {
+			tCatalogue.ScanTypes.AddRange(new ScanType[] {
 
 				new ScanType {
 					Name = Strings.Catalogue_ScanType_Maxilla,
@@ -104,7 +104,7 @@ namespace Ralvirix.Services.Catalogue.Services {
 
 			// Job names are passed as fixed text; the list is typed ScanType, so these entries sit
 			// beside configurable scan types but under the ".stu." prefix.
-			tReturnment.ScanTypesUnconfigurable.AddRange(new ManufacturableScanType[] {
+			tCatalogue.ScanTypesUnconfigurable.AddRange(new ManufacturableScanType[] {
 				new ManufacturableScanType { Name = Strings.Catalogue_ScanType_DrillingJig, JobDefault = new Job { Name = "200 130" }, ProposedPersistentAdress = "jig" },
 				new ManufacturableScanType { Name = Strings.Catalogue_ScanType_Curette, JobDefault = new Job { Name = "200 141" }, ProposedPersistentAdress = "curette" },
 				new ManufacturableScanType { Name = Strings.Catalogue_ScanType_Checkbite, JobDefault = new Job { Name = "200 142" }, ProposedPersistentAdress = "checkbite" },
@@ -112,7 +112,7 @@ namespace Ralvirix.Services.Catalogue.Services {
 				new ManufacturableScanType { Name = Strings.Catalogue_ScanType_Registration, JobDefault = new Job { Name = "200 145" }, ProposedPersistentAdress = "registr" }
 			});
 
-			tReturnment.ModelShapes.AddRange(new ModelShape[] {
+			tCatalogue.ModelShapes.AddRange(new ModelShape[] {
 				new ModelShape { Name = Strings.OrderConfigurator_Dental_ModelShape_Full, ProposedPersistentAdress = "defaultbone" },
 				new ModelShape { Name = Strings.OrderConfigurator_Dental_ModelShape_Quadrant, IsQuadrant = true, ProposedPersistentAdress = "quadrant" },
 				new ModelShape { Name = Strings.OrderConfigurator_Dental_ModelShape_ForOrthodontist, IsOrthodontist = true, ProposedPersistentAdress = "orthodontist" }
@@ -120,7 +120,7 @@ namespace Ralvirix.Services.Catalogue.Services {
 
 			// These prefabs are addressed by their runtime type name, so renaming Stump,
 			// Neighbouring or Implant changes their stored address.
-			tReturnment.ToothSpotModifierPrefabs.AddRange(new ToothSpotModifierBase[] {
+			tCatalogue.ToothSpotModifierPrefabs.AddRange(new ToothSpotModifierBase[] {
 				new Stump(),
 				new Ralvirix.Models.Jaws.Neighbouring(),
 				new Implant()
@@ -133,11 +133,11 @@ namespace Ralvirix.Services.Catalogue.Services {
 				// their systems under one entry.
 				using (var myStream = new StreamReader(Application.GetResourceStream(Ralvirix.Environment.WpfExtensions.ResourceAccess.PackUri("Assets/Implants.csv")).Stream)) {
 
-					string SJson = "";
-					while ((SJson = myStream.ReadLine()) != null) {
+					string tLine = "";
+					while ((tLine = myStream.ReadLine()) != null) {
 						// A line with no "$" or with more than one fails the length check, which
 						// throws and ends reading the whole file.
-						string[] tArray = SJson.Split("$");
+						string[] tArray = tLine.Split("$");
 						ExceptionErrorHandling.Require(tArray.Length == 2, "Implants.csv Entry.Length == 2");
 						string tManufacturerName = tArray[0].Trim();
 						string tSystemName = tArray[1].Trim();
@@ -164,17 +164,17 @@ namespace Ralvirix.Services.Catalogue.Services {
 			// Dictionary enumeration order is not guaranteed, so manufacturer order in the list
 			// should not be relied upon.
 			foreach (var kvp in dictImplantManufacturers) {
-				tReturnment.ImplantManufacturers.Add(kvp.Value);
+				tCatalogue.ImplantManufacturers.Add(kvp.Value);
 			}
 			// The catch-all manufacturer is always appended last, even when the file could not be
 			// read.
-			tReturnment.ImplantManufacturers.Add(new AnyOtherManufacturer());
+			tCatalogue.ImplantManufacturers.Add(new AnyOtherManufacturer());
 
 			// Addresses are established only after every collection is filled; items added later
 			// get no address.
-			tReturnment.EstablishPersistentAddresses(PersistentPageTable.Instance, "catalogue.default");
+			tCatalogue.EstablishPersistentAddresses(PersistentPageTable.Instance, "catalogue.default");
 
-			return tReturnment;
+			return tCatalogue;
 		}
 
 		private CCatalogue _CatalogueDefault;

@@ -70,7 +70,7 @@ namespace Ralvirix.ViewModels
 			// variantでソート
 			foreach(var palette in palettes)
 			{
-				// The variant is a string, so the ordering is ordinal text order, not numeric.
+				// Variant is the parsed number, so the order is numeric, highest first.
 				palette.Variants = palette.Variants.OrderByDescending( v => v.Variant ).ToList();
 				ColorPalettes.Add( palette );
 			}

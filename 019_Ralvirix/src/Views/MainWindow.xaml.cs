@@ -66,7 +66,7 @@ namespace Ralvirix.Views
 			_regionManager.RegisterViewWithRegion( "ToolBarRegion", typeof( HomeButton ) );
 			// Throws if the XAML defines no "SideNavigation" region, since the indexer needs the
 			// region to be registered.
-			_regionManager.Regions[ "SideNavigation" ].Behaviors.Add( "WorkingDestructibleRegionBehavior", new Ralvirix.Environment.Mvvm.WorkingDestructibleRegionBehavior() );
+			_regionManager.Regions[ "SideNavigation" ].Behaviors.Add( WorkingDestructibleRegionBehavior.BehaviorKey, new Ralvirix.Environment.Mvvm.WorkingDestructibleRegionBehavior() );
 		}
 	}
 }
