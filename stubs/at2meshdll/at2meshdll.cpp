@@ -1,5 +1,5 @@
 // Stands in for the native mesh library at2meshdll (not available here).
-// Written from its callers only, the P/Invoke declarations in 001_At2MeshDllWrapper/src, and does
+// Written from its callers only, the P/Invoke declarations in src/At2MeshDllWrapper, and does
 // just what they call. build.sh exports each at2m_<Name> below under the decorated name listed in
 // exports.txt. Nothing throws across the boundary: invalid input (unknown handle, wrong dimension,
 // index out of range) prints one line to stderr, changes nothing and leaves outputs empty.

@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Stands in for the order-intake FTPS server: Debian's vsftpd on 127.0.0.1 with explicit TLS, one
-# test account, the program's two accounts (015 FtpService) and the fixed self-signed certificate of
-# this folder (clients pin ftp.cer).
+# test account, the program's two accounts (FtpService of Ralvirix.Services.SolsaLix) and the fixed
+# self-signed certificate of this folder (clients pin ftp.cer).
 # Usage (as root): ftps-server.sh start | stop     FTPS_PORT overrides the port 2121.
 # Runtime files (config, pid, logs) go to run/ beside this script, which git ignores.
 set -euo pipefail

@@ -18,8 +18,8 @@ using State = Ralvirix.Clients.OrdersUi.ViewModels.OrderSendDialogueViewModel.eS
 namespace Ralvirix.Tests
 {
     /// <summary>
-    /// The order UI's view models (004) on the paths that touch no WPF type; the send uploads to
-    /// the FTPS stand-in that test.sh starts.
+    /// The order UI's view models (Ralvirix.Clients.OrdersUi) on the paths that touch no WPF type;
+    /// the send uploads to the FTPS stand-in that test.sh starts.
     /// </summary>
     public class OrdersUiTests
     {

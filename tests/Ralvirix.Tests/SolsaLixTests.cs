@@ -23,8 +23,9 @@ using State = FTPUploader.Job.FTPJobState;
 namespace Ralvirix.Tests
 {
     /// <summary>
-    /// Sending orders (015) through the services as the program joins them, signed in at the
-    /// CustomerCheck stand-in, uploading to the FTPS stand-in (both started by test.sh).
+    /// Sending orders (Ralvirix.Services.SolsaLix) through the services as the program joins them,
+    /// signed in at the CustomerCheck stand-in, uploading to the FTPS stand-in (both started by
+    /// test.sh).
     /// </summary>
     public class SolsaLixTests : IDisposable
     {
@@ -169,7 +170,7 @@ namespace Ralvirix.Tests
             Assert.Contains("Merk.: A\n", tText);
         }
 
-        // Zips like FtpService and uploads through a real uploader with its account and relative name, pinning 015's hex certificate.
+        // Zips like FtpService and uploads through a real uploader with its account and relative name, pinning the SolsaLix hex certificate.
         class StandInFtpService : IFtpService
         {
             readonly FTPUploader.FTPSUploader _Uploader = new FTPUploader.FTPSUploader("127.0.0.1", true, "");
@@ -178,7 +179,7 @@ namespace Ralvirix.Tests
             {
                 _Uploader.FTPSConfig.Port = int.Parse(System.Environment.GetEnvironmentVariable("FTPS_PORT") ?? "2121");
                 _Uploader.FTPSConfig.CertData = Convert.FromHexString(System.IO.File.ReadAllText(
-                    Path.Combine(AppContext.BaseDirectory, "../../../../../015_RalvirixServicesSolsaLix/src/ftps_ralvirix.cer")));
+                    Path.Combine(AppContext.BaseDirectory, "../../../../../src/Ralvirix.Services.SolsaLix/ftps_ralvirix.cer")));
                 _Uploader.Start();
                 _Uploader.Login("ftp-user-3", "<FTP_PASSWORD>");
             }

@@ -18,7 +18,8 @@ using Xunit;
 namespace Ralvirix.Tests
 {
     /// <summary>
-    /// View models of the user UI (005) and the default interaction dialog (012), without their views.
+    /// View models of the user UI (Ralvirix.Clients.UserUi) and the default interaction dialog
+    /// (Ralvirix.Modules.PushyInteractions), without their views.
     /// The log-ins go to the CustomerCheck stand-in that test.sh starts (pair 4711;R-2024-0815).
     /// </summary>
     public class UserUiTests : IDisposable
